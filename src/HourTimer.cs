@@ -95,7 +95,7 @@ public class HourTimer : MonoBehaviour
         {
             // Example without nights: 3 days of 12 hours, start 6, last 18. After day 1 this gives
             // 2*12 - (12 - 12) = 24.
-            return ((timerSettings.numberOfDays - currentDay) * timerSettings.numberOfHours) - (timerSettings.numberOfHours - (timerSettings.lastDayHour - timerSettings.startingHour));
+            return ((timerSettings.numberOfDays - currentDay) * timerSettings.numberOfHours) - (timerSettings.numberOfHours - (24 - (timerSettings.lastDayHour <= timerSettings.startingHour ? timerSettings.startingHour - timerSettings.lastDayHour : 24 - (timerSettings.lastDayHour - timerSettings.startingHour))));
         }
     }
 
@@ -201,7 +201,8 @@ public class HourTimer : MonoBehaviour
         {
             //Restart cycle
             elapsedTime = 0;
-            currentDay = 0;
+            currentDay = timerSettings.startingDay;
+            isNight = false;
             dayText.SetButtonText("Start");
             clockScreen.SetNextScreen(MenuController.MenuScreens.MainMenu);
             clockScreen.StartFade(true);
