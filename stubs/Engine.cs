@@ -54,6 +54,7 @@ namespace UnityEngine
             {
                 foreach (Behaviour behaviour in components.OfType<Behaviour>().ToArray())
                 {
+                    // Start runs once, before the behaviour's first FixedUpdate and Update.
                     if (!behaviour.isActiveAndEnabled || behaviour.started != (method != "Start"))
                     {
                         continue;
