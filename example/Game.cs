@@ -124,9 +124,8 @@ public class Game
         controls[settings]["type lasthour"] = settingsScript.SetLastHour;
         controls[settings]["type scale"] = settingsScript.SetTimeScale;
         controls[settings]["toggle nights"] = state => settingsScript.SetIsNight(state != "off");
-        // A slider keeps its value within its range, whose minimum stays above 0.
-        controls[settings]["slide music"] = value => settingsScript.SetMusicVolume(Mathf.Clamp(float.Parse(value, CultureInfo.InvariantCulture), 0.0001f, 1));
-        controls[settings]["slide effects"] = value => settingsScript.SetSFXVolume(Mathf.Clamp(float.Parse(value, CultureInfo.InvariantCulture), 0.0001f, 1));
+        controls[settings]["slide music"] = Slider(settingsScript.SetMusicVolume);
+        controls[settings]["slide effects"] = Slider(settingsScript.SetSFXVolume);
         controls[settings]["click apply"] = _ => settingsScript.SetSettings();
         controls[settings]["click back"] = _ => settingsScript.BackToMainMenu();
 
@@ -204,6 +203,24 @@ public class Game
         text.Append(string.Format(CultureInfo.InvariantCulture, "  mixer: musicVolume {0:F1} dB, sfxVolume {1:F1} dB", music, effects));
         Engine.sounds.Clear();
         return text.ToString();
+    }
+
+    /// <summary>
+    /// A slider keeps its value within its range, whose minimum stays above 0.
+    /// </summary>
+    private Action<string> Slider(Action<float> onValueChanged)
+    {
+        return value =>
+        {
+            if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float number))
+            {
+                onValueChanged(Mathf.Clamp(number, 0.0001f, 1));
+            }
+            else
+            {
+                messages.AppendLine("A slider takes a number from 0.0001 to 1");
+            }
+        };
     }
 
     private MenuScreenUtility MakeScreen(string name, GameObject canvasObject, bool visible)
