@@ -174,7 +174,7 @@ public class HourTimer : MonoBehaviour
 
     public void StartClicked()
     {
-        if (currentDay < timerSettings.numberOfDays)
+        if (currentDay < timerSettings.numberOfDays || (currentDay == timerSettings.numberOfDays && elapsedTime == 0))
         {
             // Without nights, the day advances here only after a day has actually run, so the
             // first press keeps startingDay.
@@ -274,13 +274,13 @@ public class HourTimer : MonoBehaviour
 
         // ResetDay sets the limit to 1800 s, so the bell first tolls 30 minutes before the end of
         // a phase. Each toll moves the limit 300 s earlier, so it repeats every 5 minutes. Only
-        // nights shrink the camera.
+        // nights shrink the camera, and not once the run has stopped.
         if (remainingTime <= shrinkLimit)
         {
             AudioManager.instance.PlaySFX("BellTolls");
             shrinkLimit -= 300;
 
-            if (isNight) cameraAnimation.ScaleCamera();
+            if (isNight && !buttonActive) cameraAnimation.ScaleCamera();
         }
     }
 
@@ -304,6 +304,9 @@ public class HourTimer : MonoBehaviour
     {
         timerSettings = newSettings;
         currentDay = timerSettings.startingDay;
+        elapsedTime = 0;
+        isNight = false;
         buttonActive = true;
+        startButton.enabled = true;
     }
 }

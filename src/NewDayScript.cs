@@ -88,6 +88,10 @@ public class NewDayScript : MonoBehaviour
                         // Five characters are cut so that "Three" is replaced whole by "Third".
                         dayOfString = dayOfString.Substring(0, dayOfString.Length - 5) + "Third";
                     }
+                    else if (endingString == "ine")
+                    {
+                        dayOfString = dayOfString.Substring(0, dayOfString.Length - 1) + "th";
+                    }
                     else
                     {
                         dayOfString += "th";

@@ -32,11 +32,12 @@ public class SettingsScreenScript : MonoBehaviour
     /// <summary>
     /// Without nights, lastDayHour must fall within the day window after startingHour, wrapping
     /// past 24. Example: start 20, 8-hour days, last 2 gives 24 - 18 = 6 ≤ 8, so it is accepted.
-    /// The same check gates enabling and disabling nights alike.
+    /// Enabling nights needs no check.
     /// </summary>
     public void SetIsNight(bool isNight)
     {
-        if ((timerSettings.lastDayHour > timerSettings.startingHour && timerSettings.lastDayHour <= timerSettings.startingHour + timerSettings.numberOfHours)
+        if (isNight
+            || (timerSettings.lastDayHour > timerSettings.startingHour && timerSettings.lastDayHour <= timerSettings.startingHour + timerSettings.numberOfHours)
             || (timerSettings.lastDayHour <= timerSettings.startingHour && (24 - (timerSettings.startingHour - timerSettings.lastDayHour)) <= timerSettings.numberOfHours))
         {
             timerSettings.SetNight(isNight);
@@ -57,6 +58,10 @@ public class SettingsScreenScript : MonoBehaviour
             if (result <= 0)
             {
                 errorText.SetText("Number of days is not greater than 0");
+            }
+            else if (result < timerSettings.startingDay)
+            {
+                errorText.SetText("Number of days is less than starting day");
             }
             else
             {
@@ -139,10 +144,16 @@ public class SettingsScreenScript : MonoBehaviour
             {
                 errorText.SetText("Starting hour is greater than 24");
             }
-            else
+            else if (timerSettings.nightExists
+                || (timerSettings.lastDayHour > result && timerSettings.lastDayHour <= result + timerSettings.numberOfHours)
+                || (timerSettings.lastDayHour <= result && (24 - (result - timerSettings.lastDayHour)) <= timerSettings.numberOfHours))
             {
                 timerSettings.SetStartingHour(result);
                 errorText.SetText(string.Empty);
+            }
+            else
+            {
+                errorText.SetText("Last Day Hour is not set within the day hours");
             }
         }
         catch

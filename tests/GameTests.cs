@@ -60,6 +60,9 @@ public class GameTests
             ("type days abc", "Number of days is not a number"),
             ("type days 0", "Number of days is not greater than 0"),
             ("type days 2", "error: \n"),
+            ("type startday 2", "error: \n"),
+            ("type days 1", "Number of days is less than starting day"),
+            ("type startday 1", "error: \n"),
             ("type hours 25", "Number of hours is greater than 24"),
             ("type hours x", "Number of hours is not a number"),
             ("type startday 3", "Starting day is greater than number of days, set number of days first"),
@@ -71,6 +74,7 @@ public class GameTests
             ("toggle nights off", "Last Day Hour is not set within the day hours"),
             ("type lasthour 18", "error: \n"),
             ("toggle nights off", "error: \n"),
+            ("type starthour 20", "Last Day Hour is not set within the day hours"),
             ("type lasthour 20", "Last Day Hour is not set within the day hours"),
             ("type hours 4", "Last Day Hour is not set within the day hours"),
             ("type scale 3600", "error: \n"),
@@ -104,6 +108,13 @@ public class GameTests
         Assert.Contains("[Clock] takes", game.Run("wait 2"));
         game.Run("click start");
         Assert.Contains("button Last | sun | Dawn of / The Final Day / -24 Hours Remain-", game.Run("wait 24.1"));
+        // Settings applied mid-run, starting on the last day, start a new run on that day.
+        foreach (string command in new[] { "click back", "wait 2", "click options", "wait 2", "type startday 2", "click apply", "wait 2" })
+        {
+            game.Run(command);
+        }
+        game.Run("click start");
+        Assert.Contains("button Last | moon | Night of / The Final Day / -12 Hours Remain-", game.Run("wait 12.1"));
     }
 
     [Fact]
@@ -131,12 +142,17 @@ public class GameTests
     public void RunStoppedInTheNightRestartsAtDawn()
     {
         Game game = Open("options", "type days 2", "type lasthour 22", "type scale 3600", "click apply", "wait 2", "click start");
-        Assert.Contains("button Finished | moon", game.Run("wait 40.1"));
+        string shown = game.Run("wait 40.1");
+        Assert.Contains("button Finished | moon", shown);
+        Assert.Contains("viewport 0,0 1920x1080", shown);
         game.Run("click start");
         game.Run("wait 2");
         game.Run("click start");
         game.Run("wait 2");
         game.Run("click start");
+        Assert.Contains("Night of / The First Day / -28 Hours Remain-", game.Run("wait 12.1"));
+        game = Open("options", "type days 2", "type lasthour 22", "type scale 3600", "click apply", "wait 2", "click start", "wait 40.1",
+            "click back", "wait 2", "click options", "wait 2", "click apply", "wait 2", "click start");
         Assert.Contains("Night of / The First Day / -28 Hours Remain-", game.Run("wait 12.1"));
     }
 
