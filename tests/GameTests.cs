@@ -11,8 +11,12 @@ public class GameTests
 {
     private static Game Open(string button, params string[] commands)
     {
-        Game game = new Game();
-        foreach (string command in new[] { "enter", "wait 2", "click " + button, "wait 2" }.Concat(commands))
+        return Run(new Game(), new[] { "enter", "wait 2", "click " + button, "wait 2" }.Concat(commands).ToArray());
+    }
+
+    private static Game Run(Game game, params string[] commands)
+    {
+        foreach (string command in commands)
         {
             game.Run(command);
         }
@@ -109,11 +113,7 @@ public class GameTests
         game.Run("click start");
         Assert.Contains("button Last | sun | Dawn of / The Final Day / -24 Hours Remain-", game.Run("wait 24.1"));
         // Settings applied mid-run, starting on the last day, start a new run on that day.
-        foreach (string command in new[] { "click back", "wait 2", "click options", "wait 2", "type startday 2", "click apply", "wait 2" })
-        {
-            game.Run(command);
-        }
-        game.Run("click start");
+        Run(game, "click back", "wait 2", "click options", "wait 2", "type startday 2", "click apply", "wait 2", "click start");
         Assert.Contains("button Last | moon | Night of / The Final Day / -12 Hours Remain-", game.Run("wait 12.1"));
     }
 
@@ -141,7 +141,8 @@ public class GameTests
     [Fact]
     public void RunStoppedInTheNightRestartsAtDawn()
     {
-        Game game = Open("options", "type days 2", "type lasthour 22", "type scale 3600", "click apply", "wait 2", "click start");
+        string[] runStoppedAt22 = { "type days 2", "type lasthour 22", "type scale 3600", "click apply", "wait 2", "click start" };
+        Game game = Open("options", runStoppedAt22);
         string shown = game.Run("wait 40.1");
         Assert.Contains("button Finished | moon", shown);
         Assert.Contains("viewport 0,0 1920x1080", shown);
@@ -151,8 +152,7 @@ public class GameTests
         game.Run("wait 2");
         game.Run("click start");
         Assert.Contains("Night of / The First Day / -28 Hours Remain-", game.Run("wait 12.1"));
-        game = Open("options", "type days 2", "type lasthour 22", "type scale 3600", "click apply", "wait 2", "click start", "wait 40.1",
-            "click back", "wait 2", "click options", "wait 2", "click apply", "wait 2", "click start");
+        game = Run(Open("options", runStoppedAt22), "wait 40.1", "click back", "wait 2", "click options", "wait 2", "click apply", "wait 2", "click start");
         Assert.Contains("Night of / The First Day / -28 Hours Remain-", game.Run("wait 12.1"));
     }
 
