@@ -39,10 +39,10 @@ public class CanvasCameraScaler : CanvasScaler
                     // If one axis has twice resolution and the other has half, it should even out if widthOrHeight value is at 0.5.
                     // In normal space the average would be (0.5 + 2) / 2 = 1.25
                     // In logarithmic space the average is (-1 + 1) / 2 = 0
-                    float logWidth = Mathf.Log(screenSize.x / m_ReferenceResolution.x, 2);
-                    float logHeight = Mathf.Log(screenSize.y / m_ReferenceResolution.y, 2);
+                    float logWidth = Mathf.Log(screenSize.x / m_ReferenceResolution.x, kLogBase);
+                    float logHeight = Mathf.Log(screenSize.y / m_ReferenceResolution.y, kLogBase);
                     float logWeightedAverage = Mathf.Lerp(logWidth, logHeight, m_MatchWidthOrHeight);
-                    scaleFactor = Mathf.Pow(2, logWeightedAverage);
+                    scaleFactor = Mathf.Pow(kLogBase, logWeightedAverage);
                     break;
                 }
             case ScreenMatchMode.Expand:
