@@ -215,8 +215,7 @@ public class HourTimer : MonoBehaviour
         // where 0 becomes 12. Example: start 6, 12-hour days, 3 h into night gives 21, shown as
         // "9".
         int timeValue = (isNight ? timerSettings.startingHour + timerSettings.numberOfHours : timerSettings.startingHour) + (int)(elapsedTime / 3600);
-        string hourText = (timeValue % 12 == 0 ? 12 : timeValue % 12).ToString();
-        this.hourText.text = hourText;
+        hourText.text = (timeValue % 12 == 0 ? 12 : timeValue % 12).ToString();
 
         // The final day stops early once the displayed hour reaches lastDayHour. When lastDayHour
         // equals startingHour, the final day instead runs to the end of its phase.
