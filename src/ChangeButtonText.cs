@@ -48,8 +48,8 @@ public class ChangeButtonText : MonoBehaviour
         buttonText.text = "Start";
     }
 
-    public void SetButtonText(string script)
+    public void SetButtonText(string text)
     {
-        buttonText.text = script;
+        buttonText.text = text;
     }
 }

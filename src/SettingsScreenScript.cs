@@ -162,11 +162,11 @@ public class SettingsScreenScript : MonoBehaviour
         }
     }
 
-    public void SetLastHour(string LastHour)
+    public void SetLastHour(string lastHour)
     {
         try
         {
-            int result = int.Parse(LastHour);
+            int result = int.Parse(lastHour);
             if (result <= 0)
             {
                 errorText.SetText("Last day hour is not greater than 0");
