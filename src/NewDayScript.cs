@@ -15,7 +15,7 @@ public class NewDayScript : MonoBehaviour
     readonly string[] singleDigit = { string.Empty, "One", "Two", "Three", "Four", "Five", "Six", "Seven", "Eight", "Nine" };
     readonly string[] teenDigits = { "Ten", "Eleven", "Twelve", "Thirteen", "Fourteen", "Fifteen", "Sixteen", "Seventeen", "Eighteen", "Nineteen" };
     readonly string[] tenDigits = { "Twenty", "Thirty", "Fourty", "Fifty", "Sixty", "Seventy", "Eighty", "Ninety" };
-    readonly string[] thousandDigts = { string.Empty, "Hundred", "Thousand", "Million", "Billion" };
+    readonly string[] thousandDigits = { string.Empty, "Hundred", "Thousand", "Million", "Billion" };
 
     public void StartAnimation()
     {
@@ -145,6 +145,6 @@ public class NewDayScript : MonoBehaviour
             leftDigits += RecursiveNumberConverter(number % 1000, string.Empty, thousands + 1);
         }
 
-        return leftDigits + thousandDigts[thousands];
+        return leftDigits + thousandDigits[thousands];
     }
 }
