@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -11,8 +12,8 @@ public class AudioManager : MonoBehaviour
 
     [SerializeField] private AudioSource musicAudioSource;
     [SerializeField] private GameObject sfxPrefab;
-    [SerializeField] public System.Collections.Generic.List<AudioClipPair> musicClips;
-    [SerializeField] public System.Collections.Generic.List<AudioClipPair> sfxClips;
+    [SerializeField] public List<AudioClipPair> musicClips;
+    [SerializeField] public List<AudioClipPair> sfxClips;
 
     public static AudioManager instance => _instance;
 
