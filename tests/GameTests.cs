@@ -87,9 +87,7 @@ public class GameTests
         {
             Assert.Contains(error, game.Run(command));
         }
-        game.Run("click apply");
-        game.Run("wait 2");
-        game.Run("click start");
+        Run(game, "click apply", "wait 2", "click start");
         // Two days of twelve hours, no nights, ending at 18: the run stops at the first day's end.
         Assert.Contains("Dawn of / The Second Day / -12 Hours Remain-", game.Run("wait 12.1"));
     }
@@ -106,9 +104,7 @@ public class GameTests
     {
         Game game = Open("options", "type days 2", "type scale 3600", "click back", "wait 2");
         Assert.Contains("[Main menu] takes", game.Show());
-        game.Run("click options");
-        game.Run("wait 2");
-        game.Run("click apply");
+        Run(game, "click options", "wait 2", "click apply");
         Assert.Contains("[Clock] takes", game.Run("wait 2"));
         game.Run("click start");
         Assert.Contains("button Last | sun | Dawn of / The Final Day / -24 Hours Remain-", game.Run("wait 24.1"));
@@ -132,8 +128,7 @@ public class GameTests
         Assert.Contains("button Finished", game.Run("wait 24"));
         Assert.Contains("button Start | sun", game.Run("click start"));
         Assert.Contains("[Main menu] takes", game.Run("wait 2"));
-        game.Run("click start");
-        game.Run("wait 2");
+        Run(game, "click start", "wait 2");
         Assert.Contains("button 1st | sun", game.Run("click start"));
         Assert.Contains("Night of / The First Day / -60 Hours Remain-", game.Run("wait 12.1"));
     }
@@ -146,11 +141,7 @@ public class GameTests
         string shown = game.Run("wait 40.1");
         Assert.Contains("button Finished | moon", shown);
         Assert.Contains("viewport 0,0 1920x1080", shown);
-        game.Run("click start");
-        game.Run("wait 2");
-        game.Run("click start");
-        game.Run("wait 2");
-        game.Run("click start");
+        Run(game, "click start", "wait 2", "click start", "wait 2", "click start");
         Assert.Contains("Night of / The First Day / -28 Hours Remain-", game.Run("wait 12.1"));
         game = Run(Open("options", runStoppedAt22), "wait 40.1", "click back", "wait 2", "click options", "wait 2", "click apply", "wait 2", "click start");
         Assert.Contains("Night of / The First Day / -28 Hours Remain-", game.Run("wait 12.1"));
